@@ -88,6 +88,55 @@ namespace RalvoNex
     }
 
     /// <summary>
+    /// Payload of the address packet: the same order as structCopyAddressPacket, then the image
+    /// size in pixels.
+    /// </summary>
+    public struct structImageInfo
+    {
+        public UInt16 SlaveID;
+        public byte State;
+        public byte PanelType;
+        public UInt16 HORIZONTAL;
+        public UInt16 VERTICAL;
+    }
+
+    /// <summary>
+    /// One USB serial device: VID and PID as 4 hex digits, its description and its port name.
+    /// </summary>
+    public struct structCOM_Info
+    {
+        public string VID;
+        public string PID;
+        public string Description;
+        public string Name;
+        public structCOM_Info(string pid, string vid, string description, string name)
+        {
+            PID = pid;
+            VID = vid;
+            Description = description;
+            Name = name;
+        }
+    }
+
+    /// <summary>
+    /// Command bytes of the packets the host sends to the PC.
+    /// </summary>
+    public enum enumSystemPacketType
+    {
+        T_Start_ALPS = Protocol.Address,
+        T_Clear_ADDR = Protocol.Address_Clear,
+        T_Stop_ALPS = Protocol.ALPS_OFF,
+        H_Data = Protocol.Data,
+        T_Host_Show = Protocol.Host_Show,
+        T_Re_Data = Protocol.Data_Finished,
+        T_Respond_Poll = Protocol.RespondPolling,
+        T_Respond_Join = Protocol.RespondJoinChannel,
+        H_RW_DEVICE_ID = Protocol.Read_SlaveID,
+        H_RW_Slot_time = Protocol.Read_SlotTime,
+        H_RW_VERSION = Protocol.Read_Version,
+    }
+
+    /// <summary>
     /// Header, PacketLength, two-byte Address, CommandType, payload and a one-byte CRC; Data is a
     /// reference, so copies of this struct share one payload array.
     /// </summary>

@@ -70,7 +70,7 @@ namespace RalvoNex
         /// Going to connect COM port name.
         /// </summary>
         public String COMport { get { return _COMport; } }
-        private SerialPort serialPort = null;
+        private SerialPort_Kernel serialPort = null;
         /// <summary>
         /// Constructor, automatically attempt to connect specified COM port.
         /// </summary>
@@ -102,18 +102,17 @@ namespace RalvoNex
                 ThreadProcessInit();
 
                 if (serialPort != null) serialPort.Dispose();
-                serialPort = new SerialPort();
+                serialPort = new SerialPort_Kernel();
                 serialPort.PortName = COMname;
                 serialPort.BaudRate = 9600;
                 serialPort.DataBits = 8;
-                serialPort.Parity = Parity.None;
-                serialPort.StopBits = StopBits.One;
+                serialPort.Parity = 0;      //None
+                serialPort.StopBits = 0;    //One
                 serialPort.DtrEnable = true;
                 serialPort.RtsEnable = true;
                 serialPort.DiscardNull = false;
-                serialPort.Handshake = Handshake.None;
-                serialPort.ReceivedBytesThreshold = 1;
-                serialPort.DataReceived += new SerialDataReceivedEventHandler(serialPort_DataReceived);
+                serialPort.DataReceived += new SerialPort_Kernel.SerialDataReceivedEventHandler(serialPort_DataReceived2);
+                serialPort.ErrorReceived += new SerialPort_Kernel.SerialPortErrorEventHandler(serialPort_ErrorReceived);
                 if (serialPort.IsOpen == false)
                 {
                     serialPort.Open();
@@ -382,7 +381,7 @@ namespace RalvoNex
             try
             {
                 grayImg = (Bitmap)RalvoNex_API.ReadImage(ImageFilePath);
-                if (Size == enumPanelSize.EPD13)
+                if (Size == enumPanelSize.EPD144)
                 {
                     SizeToX = 128;
                     SizeToY = 96;
@@ -880,6 +879,9 @@ namespace RalvoNex
             if (OnErrorHandler != null)
                 OnErrorHandler("serialPort_ErrorReceived: " + errorMessage);
         }
+#if SYSTEM_IO_PORTS
+        // The handler for System.IO.Ports.SerialPort, whose DataReceived never fires under Mono;
+        // SerialPort_Kernel feeds serialPort_DataReceived2 instead.
         /// <summary>
         /// 接收資料
         /// </summary>
@@ -929,6 +931,7 @@ namespace RalvoNex
             {
             }
         }
+#endif
 
         private void serialPort_DataReceived2(object receiveData)
         {

@@ -79,12 +79,12 @@ namespace RalvoNex
             RegisterHidNotification();
             // Slaves.xml and the Image folder live under the user's Documents\RalvoNex folder.
             // Config.xml sits beside the executable.
-            string basePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)+ @"\RalvoNex";
+            string basePath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "RalvoNex");
             if (!Directory.Exists(basePath)) Directory.CreateDirectory(basePath);
-            slavesXML = basePath + @"\"+ slavesXML;
-            imgFolder = basePath + @"\" + imgFolder;
+            slavesXML = Path.Combine(basePath, slavesXML);
+            imgFolder = Path.Combine(basePath, imgFolder);
             if (!Directory.Exists(imgFolder)) Directory.CreateDirectory(imgFolder);
-            configXML = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + @"\" + configXML;
+            configXML = Path.Combine(System.IO.Path.GetDirectoryName(Application.ExecutablePath), configXML);
         }
 
         #region Event Handler
@@ -149,6 +149,10 @@ namespace RalvoNex
             Color Color = Color.Black;
             try
             {
+                // Mono still runs the invokes queued for a window that has closed, and the
+                // DoEvents below would then swallow the quit message, so the program would not
+                // end. A closed window shows nothing more.
+                if (txtMsg.IsDisposed) return;
                 // Messages with a bracketed tag are coloured by tag. A tag that is not listed
                 // returns before anything is appended, so those messages are dropped. Messages
                 // without brackets are shown in black.
@@ -1145,8 +1149,12 @@ namespace RalvoNex
         #region MenuStrip Event
         private void tsmiClear_Click(object sender, EventArgs e)
         {
+            // Mono does not give the focus back to the log pane when the dialog closes, so the
+            // pane is taken before the dialog and focused again after it.
+            RichTextBox focusedLog = rtbProtocol.Focused ? rtbProtocol : rtbState.Focused ? rtbState : rtbSystem.Focused ? rtbSystem : null;
             if (MessageBox.Show("Are you sure to clear all messages?", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                 return;
+            if (focusedLog != null) focusedLog.Focus();
 
             if (rtbProtocol.Focused) { rtbProtocol.Clear(); return; }
             else if (rtbState.Focused) { rtbState.Clear(); return; }
@@ -1258,6 +1266,9 @@ namespace RalvoNex
         private void tsmiSaveAs_Click(object sender, EventArgs e)
         {
             string file = "";
+            // Mono does not give the focus back to the log pane when the dialog closes, so the
+            // pane is taken before the dialog and focused again after it.
+            RichTextBox focusedLog = rtbProtocol.Focused ? rtbProtocol : rtbState.Focused ? rtbState : rtbSystem.Focused ? rtbSystem : null;
             try
             {
                 SaveFileDialog dialog = new SaveFileDialog();
@@ -1271,6 +1282,7 @@ namespace RalvoNex
                 {
                     return;
                 }
+                if (focusedLog != null) focusedLog.Focus();
                 if (rtbProtocol.Focused)
                 {
                     using (var stream = new StreamWriter(file, false))

@@ -93,12 +93,6 @@ namespace RalvoNex.Tests
             return Get(() => (T)f.GetValue(Form));
         }
 
-        public void SetField(string name, object value)
-        {
-            var f = typeof(form_main).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            Get(() => { f.SetValue(Form, value); return 0; });
-        }
-
         /// <summary>The text of a control or a status strip label.</summary>
         public string Text(string control)
         {

@@ -61,11 +61,6 @@ namespace RalvoNex.Tests
             p.WaitForExit(5000);
         }
 
-        public void Unplug()
-        {
-            Unplug(dongle);
-        }
-
         public static T Get<T>(Func<T> f)
         {
             return (T)ui.Invoke(f);
@@ -208,7 +203,7 @@ namespace RalvoNex.Tests
             Do(() => { try { disconnect.Invoke(Form, null); Form.Dispose(); } finally { done.Set(); } });
             while (!done.WaitOne(200))
                 Get(() => { foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f != Form && f.Modal).ToList()) f.DialogResult = DialogResult.Cancel; return 0; });
-            Unplug();
+            Unplug(dongle);
         }
     }
 }

@@ -47,6 +47,10 @@ namespace RalvoNex
 
         private Thread ThreadReceive = null;
         private Thread ThreadSend = null;
+        // Set when bytes are queued for the receive thread or frames for the send thread. An
+        // event stays set until its thread waits, so a wake that comes first is not lost.
+        private AutoResetEvent wakeReceive = new AutoResetEvent(false);
+        private AutoResetEvent wakeSend = new AutoResetEvent(false);
         private const int FRAME_HEADER = 0;
         private const int FRAME_LEN = 1;
         private const int FRAME_ID_HI = 2;
@@ -59,8 +63,9 @@ namespace RalvoNex
         private const int MAX_PAYLOAD_LENGTH = 58;
         private List<byte[]> SendMatrix = new List<byte[]>();
         private bool IsRunThreadProcess = false;
-        private Queue queReceived = new Queue();
-        private Queue queSend = new Queue();
+        // Both queues are filled and emptied on different threads, so every call locks.
+        private Queue queReceived = Queue.Synchronized(new Queue());
+        private Queue queSend = Queue.Synchronized(new Queue());
         public delegate void msgHandler(String Message);
         public event msgHandler OnPC_Host;
         public event msgHandler OnHost_Slave;
@@ -99,6 +104,8 @@ namespace RalvoNex
             try
             {
                 //發送接收緒推出
+                if (ThreadSend != null) DisposeThread();
+                if (tmrConnect != null) tmrConnect.Dispose();
                 ThreadProcessInit();
 
                 if (serialPort != null) serialPort.Dispose();
@@ -144,6 +151,7 @@ namespace RalvoNex
         /// </summary>
         public void DisconnectCOMport()
         {
+            _IsConnected = false;
             if (tmrConnect != null)
             {
                 tmrConnect.Stop();
@@ -190,8 +198,8 @@ namespace RalvoNex
             {
                 IsRunThreadProcess = false;
 
-                // The worker threads are stopped by Abort, because both may be in an infinite
-                // Sleep. The 100 ms pause gives the aborts time to take effect before Join.
+                // The worker threads are stopped by Abort, because both may be waiting for a
+                // wake. The 100 ms pause gives the aborts time to take effect before Join.
                 try { ThreadSend.Abort(); }
                 catch { }
                 try { ThreadReceive.Abort(); }
@@ -431,8 +439,14 @@ namespace RalvoNex
                 FileInfo fi = new FileInfo(saveFilePath);
                 newImage.Save(saveFilePath, ImageFormat.Bmp);
             }
-            catch { }
-                        
+            // Without the saved file the caller must not go on to read an older one.
+            catch { newImage = null; }
+            finally
+            {
+                if (grayImg != null) grayImg.Dispose();
+                if (ScaleMapTemp != null) ScaleMapTemp.Dispose();
+            }
+
             return newImage;
         }
         /// <summary>
@@ -448,7 +462,7 @@ namespace RalvoNex
             List<byte> BitmapFramebytes = new List<byte>();            
             try
             {   //read bmp from the File system
-                Bitmap bmp = new Bitmap(RalvoNex_API.ReadImage(BMPfile));
+                Bitmap bmp = (Bitmap)RalvoNex_API.ReadImage(BMPfile);
                 Width = bmp.Width;
                 Height = bmp.Height;
                 bmp.Dispose();
@@ -546,8 +560,8 @@ namespace RalvoNex
                 int cnt = 0;
                 for (int i = 0; i < SendMatrix.Count; i++)
                 {
-                    // Only the last chunk wakes the sender. The byte count reported below leaves
-                    // out that last chunk.
+                    // Only the last chunk wakes the sender. The byte count reported below counts
+                    // every chunk.
                     if (i >= SendMatrix.Count - 1)
                     {//Last Packet had to send!
                         SendSystemPacket(SlaveID, (byte)SerialFrame.SendDataPacket, SendMatrix[i], true);
@@ -555,8 +569,8 @@ namespace RalvoNex
                     else
                     {
                         SendSystemPacket(SlaveID, (byte)SerialFrame.SendDataPacket, SendMatrix[i], false);
-                        cnt += SendMatrix[i].Length;
                     }
+                    cnt += SendMatrix[i].Length;
                 }
                 if (OnPC_Host != null)
                     OnPC_Host("[Data] Total: " + SendMatrix.Count + " packets, " + cnt + " bytes.");
@@ -826,10 +840,15 @@ namespace RalvoNex
            try 
            {
                // The stream is opened with FileShare.ReadWrite so a file still open elsewhere can
-               // be read. On any failure the result is null.
-               using (FileStream fs = new FileStream(imageFile, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 8192))
+               // be read, and only for reading, so a read-only file can be too. The image keeps a
+               // copy of the file in memory, as an image needs its stream for as long as it lives.
+               // On any failure the result is null.
+               using (FileStream fs = new FileStream(imageFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 8192))
                {
-                   img = Image.FromStream(fs); 
+                   MemoryStream ms = new MemoryStream();
+                   fs.CopyTo(ms);
+                   ms.Position = 0;
+                   img = Image.FromStream(ms); 
                }
            }
            catch 
@@ -921,11 +940,8 @@ namespace RalvoNex
                     }
                 }
 
-                // 當RecvThread在Sleep狀態時，則中斷它
-                if ((ThreadReceive.ThreadState & (System.Threading.ThreadState.WaitSleepJoin)) == System.Threading.ThreadState.WaitSleepJoin)
-                {
-                    ThreadReceive.Interrupt();
-                }
+                // Wakes RecvThread; while it is still busy, the wake is kept for its next wait.
+                wakeReceive.Set();
             }
             catch
             {
@@ -962,11 +978,8 @@ namespace RalvoNex
                     }
                 }
 
-                // 當RecvThread在Sleep狀態時，則中斷它
-                if ((ThreadReceive.ThreadState & (System.Threading.ThreadState.WaitSleepJoin)) == System.Threading.ThreadState.WaitSleepJoin)
-                {
-                    ThreadReceive.Interrupt();
-                }
+                // Wakes RecvThread; while it is still busy, the wake is kept for its next wait.
+                wakeReceive.Set();
             }
             catch
             {
@@ -1093,14 +1106,8 @@ namespace RalvoNex
 
                 try
                 {
-                    // When the queue is empty, bytes still held by the driver are discarded before
-                    // the thread sleeps. The thread then sleeps until DataReceived interrupts it.
-                    if (IsConnected == true)
-                        serialPort.DiscardInBuffer();
-
-                    // The thread sleeps with no timeout. It only wakes through Interrupt from
-                    // DataReceived, or through Abort on dispose.
-                    Thread.Sleep(Timeout.Infinite); // 等待被喚醒
+                    // The thread waits until DataReceived wakes it, or Abort on dispose ends it.
+                    wakeReceive.WaitOne(); // 等待被喚醒
                 }
                 catch { }
             }
@@ -1263,13 +1270,9 @@ namespace RalvoNex
                 
                 // The send thread is woken only when Start is true. SendDataPacket passes false
                 // for all but the last chunk, so the chunks pile up and are flushed together.
-                if ((ThreadSend.ThreadState & (System.Threading.ThreadState.WaitSleepJoin))
-                    == System.Threading.ThreadState.WaitSleepJoin)
+                if (Start == true)
                 {
-                    if (Start == true)
-                    {
-                        ThreadSend.Interrupt();//喚醒執行緒
-                    }
+                    wakeSend.Set();//喚醒執行緒
                 }
             }
             catch (Exception ex)
@@ -1304,8 +1307,8 @@ namespace RalvoNex
                             catch
                             {
                                 // A failed write leaves the inner loop. The frame was already
-                                // dequeued, so it is lost, and the thread then sleeps until the
-                                // next Interrupt.
+                                // dequeued, so it is lost, and the thread then waits for the
+                                // next wake.
                                 break;  //當資料丟失時 (使用USB偵測不穩定)
                             }
                             string msg = "";
@@ -1337,7 +1340,7 @@ namespace RalvoNex
 
                 try
                 {
-                    Thread.Sleep(Timeout.Infinite);
+                    wakeSend.WaitOne();
                 }
                 catch
                 { }

@@ -24,23 +24,11 @@ namespace RalvoNex
         {					//Device Control Block
             public int DCBlength;				//Size, in bytes, of the Device Control Block
             public int BaudRate;          //current Baudrate
-            public int fBinary;                 //binary mode enabled
-            public int fParity;                 //parity check enabled
-
-            public int fOutxCtsFlow;            //CTS output flow control
-            public int fOutxDsrFlow;            //DSR Output flow control
-            public int fDtrControl;             //DTR Flow Control
-            public int fDsrSensitivity;         //DSR Sensitivity
-            public int fTXContinueOnXoff;       //XOFF continues Tx
-
-            public int fOutX;                   //XON/XOFF out flow control
-            public int fInX;                    //XON/XOFF in flow control
-            public int fErrorChar;              //enable error replacement
-            public int fNull;                   //enable null stripping
-            public int fRtsControl;             //RTS Flow Control
-
-            public int fAbortOnError;           //abort on error
-            public int fDummy2;                 //reserved
+            // The flags share one 32-bit field, as the Win32 DCB packs them, from bit 0 up:
+            // fBinary, fParity, fOutxCtsFlow, fOutxDsrFlow, fDtrControl (2 bits),
+            // fDsrSensitivity, fTXContinueOnXoff, fOutX, fInX, fErrorChar, fNull,
+            // fRtsControl (2 bits), fAbortOnError, then 17 reserved bits.
+            public uint Flags;
 
             public UInt16 wReserved;            //not currently used
             public UInt16 XonLim;               //transmit XON threshold
@@ -211,10 +199,10 @@ namespace RalvoNex
                 dcbCommPort.Parity = Parity;
                 dcbCommPort.ByteSize = DataBits;
                 dcbCommPort.StopBits = StopBits;
-                dcbCommPort.fDtrControl = Convert.ToInt16(DtrEnable);
-                dcbCommPort.fRtsControl = Convert.ToInt16(RtsEnable);
+                dcbCommPort.Flags = (dcbCommPort.Flags & ~0x30u) | ((uint)Convert.ToInt16(DtrEnable) << 4);     //fDtrControl
+                dcbCommPort.Flags = (dcbCommPort.Flags & ~0x3000u) | ((uint)Convert.ToInt16(RtsEnable) << 12);  //fRtsControl
                 //The fNull member specifies whether null bytes are discarded. If this member is TRUE, null bytes are discarded when received.
-                dcbCommPort.fNull = Convert.ToInt16(DiscardNull);
+                dcbCommPort.Flags = (dcbCommPort.Flags & ~0x800u) | ((uint)Convert.ToInt16(DiscardNull) << 11);
                 SetCommState(hComm, ref dcbCommPort);
                 // The queues are purged before the reader starts, so no stale bytes from before
                 // the open reach DataReceived.
@@ -249,7 +237,10 @@ namespace RalvoNex
                 if (hComm != INVALID_HANDLE_VALUE)
                 {
                     CloseHandle(hComm);
-                    // IsOpen only drops to false when a handle was held.
+                    // The handle is let go, so later calls report the port not open instead of
+                    // using a handle that may by then belong to another file. IsOpen only drops
+                    // to false when a handle was held.
+                    hComm = INVALID_HANDLE_VALUE;
                     IsOpen = false;
                 }
             }
@@ -446,7 +437,8 @@ namespace RalvoNex
                 // ConfigManagerErrorCode = 0 limits the search to devices Windows reports as
                 // working.
                 var searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PnPEntity WHERE ConfigManagerErrorCode = 0");
-                foreach (var queryObj in searcher.Get())
+                var queryResults = searcher.Get();
+                foreach (var queryObj in queryResults)
                 {
                     try
                     {
@@ -482,7 +474,9 @@ namespace RalvoNex
 
                     }
                 }
-
+                // The WMI objects are released now, not whenever the collector finds them.
+                queryResults.Dispose();
+                searcher.Dispose();
             }
             catch (Exception e)
             {

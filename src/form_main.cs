@@ -41,6 +41,7 @@ namespace RalvoNex
         private enumWatchDog    curWatchDog = enumWatchDog.Initial;
         
         private System.Data.DataTable dt    = null;
+        private Font fontLog                = null;     // bold font of every log line, made once
         
         private DateTime repeatStart;
         private List<ushort> lstRepeat = new List<ushort>();
@@ -198,7 +199,8 @@ namespace RalvoNex
                 txtMsg.SelectionStart = txtMsg.Text.Length;
                 txtMsg.SelectionLength = 0;
                 txtMsg.SelectionColor = Color;
-                txtMsg.SelectionFont = new Font(txtMsg.Font, FontStyle.Bold);
+                if (fontLog == null) fontLog = new Font(txtMsg.Font, FontStyle.Bold);
+                txtMsg.SelectionFont = fontLog;
                 txtMsg.AppendText(DateTime.Now.ToString("MM/dd HH:mm:ss") + " " + msg);
                 txtMsg.AppendText("\r\n");
 
@@ -772,11 +774,12 @@ namespace RalvoNex
                 {
                     for (int i = 0; i < this.dgvSlaveTable.Rows.Count; i++)
                     {
-                        // In single-poll mode, unchecked rows are skipped. PollAll polls every
-                        // row, and tsmiAction_Click has already checked all of them.
+                        // In single-poll mode, unchecked rows are skipped, and so are rows whose
+                        // check box holds no value. PollAll polls every row, and
+                        // tsmiAction_Click has already checked all of them.
                         if ( (curState == enumClearState.Poll) &&
-                            ((this.dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == null) ||
-                             (this.dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == "false"))) 
+                            ((Convert.ToString(this.dgvSlaveTable.Rows[i].Cells["colSelect"].Value) == "") ||
+                             (Convert.ToString(this.dgvSlaveTable.Rows[i].Cells["colSelect"].Value).ToLower() == "false"))) 
                             continue;
 
                         DataRow dtRow = (this.dgvSlaveTable.Rows[i].DataBoundItem as DataRowView).Row;
@@ -790,9 +793,10 @@ namespace RalvoNex
                     // ms between packets.
                     OnALPS_ON();
                 }
-                else
+                else if (!SendSlaveSub(this.sendFile))
                 {
-                    SendSlaveSub(this.sendFile);
+                    // A send that fails is ended by the watchdog, as a send with no answer is.
+                    tmrWatchDog.Start();
                 }
             }
             catch(Exception ex)
@@ -937,8 +941,8 @@ namespace RalvoNex
                     {
                         DataGridViewRow dgvRow = this.dgvSlaveTable.Rows[i];
                         onlineID = RalvoNex_API.ConvertStringToUshort(dgvRow.Cells["colSlaveID"].Value.ToString());
-                        if ((dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == "false") ||
-                             (dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == null))
+                        if ((Convert.ToString(dgvSlaveTable.Rows[i].Cells["colSelect"].Value).ToLower() == "false") ||
+                             (Convert.ToString(dgvSlaveTable.Rows[i].Cells["colSelect"].Value) == ""))
                         {
                             adapAPI.SendIdlePacket(onlineID);
                         }
@@ -1391,8 +1395,7 @@ namespace RalvoNex
                     {
                         for (int i = 0; i < this.dgvSlaveTable.Rows.Count; i++)
                         {
-                            if (((dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == "true") ||
-                                 (dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == null)))
+                            if (Convert.ToString(dgvSlaveTable.Rows[i].Cells["colSelect"].Value).ToLower() == "true")
                             {
                                 succID = succID + dgvSlaveTable.Rows[i].Cells["colSlaveID"].Value.ToString().Trim() + ",";
                             }
@@ -1464,7 +1467,7 @@ namespace RalvoNex
             {
                 for (int i = 0; i < this.dgvSlaveTable.Rows.Count; i++)
                 {
-                    if (dgvSlaveTable.Rows[i].Cells["colSelect"].Value.ToString().ToLower() == "true")
+                    if (Convert.ToString(dgvSlaveTable.Rows[i].Cells["colSelect"].Value).ToLower() == "true")
                     {
                         if ((tsmi.Name == "tsmiPollOne") || (tsmi.Name == "tsmiPollAll"))
                         {
@@ -1515,11 +1518,10 @@ namespace RalvoNex
                     { }
                     else
                     {
-                        // This takes the two characters after the first one as the magnitude.
-                        // "-72db" becomes 72, which is then compared against the colour
-                        // thresholds. A value with a single digit, such as "-5db", yields "5d".
-                        // The conversion then throws, and the catch leaves the cell unpainted.
-                        int signalPercent = Convert.ToInt32(signalDbm.Substring(1, 2));
+                        // This takes the digits between the sign and "db" as the magnitude.
+                        // "-72db" becomes 72 and "-100db" 100, which is then compared against
+                        // the colour thresholds.
+                        int signalPercent = Convert.ToInt32(signalDbm.Substring(1, signalDbm.Length - 3));
                         FillColumnColor(cell, signalPercent, e);
                     }
                 }
@@ -1770,7 +1772,8 @@ namespace RalvoNex
 				btnInitial.Enabled = false;
 				dgvSlaveTable.Enabled = false; 
 				btnConnect.Text = "Connect";
-				if (adapAPI != null) { adapAPI.Dispose(); }
+				// Disconnect also stops the timers and ends a repeat run before the board goes.
+				Disconnect();
 
 			}
 			

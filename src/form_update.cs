@@ -92,9 +92,7 @@ namespace RalvoNex
 
         private void OnRFPacketLogSub(object sender)
         {
-            // As in form_main, each packet is handled after a DELAYSEC pause: the receive thread
-            // empties the driver's buffer once it has nothing queued, so the next request waits
-            // until then, or its reply would be thrown away.
+            // As in form_main, each packet is handled after a DELAYSEC pause.
             System.Threading.Thread.Sleep(DELAYSEC);
             try
             {

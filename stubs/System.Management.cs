@@ -27,7 +27,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private const string DeviceList = "Win32_PnPEntity.txt";
 
@@ -53,9 +53,13 @@ namespace System.Management
             }
             return new ManagementObjectCollection(devices);
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObjectCollection
+    public class ManagementObjectCollection : IDisposable
     {
         private readonly List<ManagementBaseObject> objects;
 
@@ -67,6 +71,10 @@ namespace System.Management
         public ManagementObjectEnumerator GetEnumerator()
         {
             return new ManagementObjectEnumerator(objects);
+        }
+
+        public void Dispose()
+        {
         }
 
         public sealed class ManagementObjectEnumerator : IEnumerator, IDisposable

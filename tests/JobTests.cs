@@ -99,11 +99,16 @@ namespace RalvoNex.Tests
                 app.Connect();
                 Assert.Contains("[PC]: RalvoNex Host is connected successfully. Firmware version 1.0.3.", app.Text("rtbState"));
                 Assert.True(App.Get(() => app.Field<Panel>("panTransmission").Enabled && app.Field<DataGridView>("dgvSlaveTable").Enabled));
+                var serialPort = typeof(RalvoNex_API).GetField("serialPort", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var port = (SerialPort_Kernel)serialPort.GetValue(app.Field<RalvoNex_API>("adapAPI"));
                 app.Click("btnConnect");
                 App.WaitUntil(() => app.Text("btnConnect") == "Connect", 5, "Connect");
                 app.WaitForLog("rtbState", "[PC]: RalvoNex Host is disconnected.");
-                Assert.Null(typeof(RalvoNex_API).GetField("serialPort", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .GetValue(app.Field<RalvoNex_API>("adapAPI")));
+                Assert.Null(serialPort.GetValue(app.Field<RalvoNex_API>("adapAPI")));
+                object error = null;
+                port.ErrorReceived += m => error = m;
+                Assert.Equal(0, port.Write(new byte[] { 0xAA }));
+                Assert.Equal("Comm Port Not Open", error);
             }
         }
 
@@ -434,7 +439,7 @@ namespace RalvoNex.Tests
                 var ask = App.Dialog("MessageBoxForm");
                 Assert.Equal("Do you want to exit without saving logs?", App.MessageText(ask));
                 ask.Invoke(new Action(() => ask.DialogResult = DialogResult.No));
-                App.WaitUntil(() => !(bool)ask.Invoke(new Func<bool>(() => ask.Visible)), 5, "the question to close");
+                App.WaitUntil(() => !(bool)form.Invoke(new Func<bool>(() => ask.Visible)), 5, "the question to close");  // the closed box has no handle to invoke on
                 Assert.True(main.IsAlive && (bool)form.Invoke(new Func<bool>(() => form.Visible)));
 
                 form.BeginInvoke(new Action(() => form.Close()));

@@ -44,6 +44,35 @@ namespace RalvoNex.Tests
             Assert.Equal("[Poll] --> AA 06 34 12 30 BA ", Next(sent));
             Assert.Equal("[] --> AA 08 00 00 70 CD AB B4 ", Next(sent));
             api.Dispose();
+            Assert.False(api.IsConnected);
+        }
+
+        /// <summary>
+        /// Requests 5 ms apart, and their answers, all go through: a wake that comes while a worker
+        /// thread is still busy is neither lost nor an error that ends the thread.
+        /// </summary>
+        [Fact]
+        public void RequestsInQuickSuccessionAreAllAnswered()
+        {
+            var dongle = App.Plug("");
+            try
+            {
+                var api = new RalvoNex_API("COM7");
+                int answers = 0;
+                api.OnRFPacketLog += o => System.Threading.Interlocked.Increment(ref answers);
+                App.WaitUntil(() => api.IsConnected, 5, "the connect timer");
+                for (int i = 0; i < 40; i++)
+                {
+                    api.ReadFW_Version();
+                    System.Threading.Thread.Sleep(5);
+                }
+                App.WaitUntil(() => answers == 40, 5, "40 answers");
+                api.Dispose();
+            }
+            finally
+            {
+                App.Unplug(dongle);
+            }
         }
 
         [Fact]
@@ -135,7 +164,7 @@ namespace RalvoNex.Tests
                 var grid = app.Field<DataGridView>("dgvSlaveTable");
                 App.Get(() => { grid.Refresh(); return 0; });
                 Func<string, string, Color> back = (id, column) => App.Get(() => app.Row(id).Cells[column].Style.BackColor);
-                Assert.Equal(new[] { Color.MediumSeaGreen, Color.Yellow, Color.Yellow, Color.Orange, Color.Orange, Color.Red, Color.Empty, Color.Empty },
+                Assert.Equal(new[] { Color.MediumSeaGreen, Color.Yellow, Color.Yellow, Color.Orange, Color.Orange, Color.Red, Color.MediumSeaGreen, Color.Empty },
                     new[] { "A1", "A2", "A3", "A4" }.SelectMany(id => new[] { back(id, "ColRSSI_RX"), back(id, "ColRSSI_TX") }));
             }
         }

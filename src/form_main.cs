@@ -223,10 +223,9 @@ namespace RalvoNex
 		protected override void WndProc(ref Message m)
 		{
 			Int32 msg = m.Msg;
-			// 537 is WM_DEVICECHANGE. 32768 is DBT_DEVICEARRIVAL, which rescans ports. 32772 is
-			// DBT_DEVICEREMOVECOMPLETE, which disconnects only if the current port no longer
-			// appears.
-			if (msg == 537)
+			// DBT_DEVICEARRIVAL rescans ports. DBT_DEVICEREMOVECOMPLETE disconnects only if the
+			// current port no longer appears.
+			if (msg == Win32.WM_DEVICECHANGE)
 			{
 				OnDeviceChange(ref m);
 			}
@@ -250,11 +249,11 @@ namespace RalvoNex
 		{
 			try
 			{
-				if (wParam == 32768)
+				if (wParam == Win32.DBT_DEVICEARRIVAL)
 				{
 					btnScan_Click(this, null);
 				}
-				else if (wParam == 32772)
+				else if (wParam == Win32.DBT_DEVICEREMOVECOMPLETE)
 				{
 					if (adapAPI == null)
 						return;

@@ -53,8 +53,8 @@ namespace RalvoNex
         private AutoResetEvent wakeSend = new AutoResetEvent(false);
         private const int FRAME_HEADER = 0;
         private const int FRAME_LEN = 1;
-        private const int FRAME_ID_HI = 2;
-        private const int FRAME_ID_LO = 3;
+        private const int FRAME_ID_LO = 2;
+        private const int FRAME_ID_HI = 3;
         private const int FRAME_CMD = 4;
         private const int FRAME_PAYLOAD_INDEX = 5;
         /// <summary>
@@ -652,7 +652,7 @@ namespace RalvoNex
         /// </summary>
         public void ReadNetworkID()
         {
-            SendSystemPacket(0, 0x71, null ,true);
+            SendSystemPacket(0, Protocol.Read_NetworkID, null ,true);
         }
         /// <summary>
         /// Send command to write network id
@@ -661,14 +661,14 @@ namespace RalvoNex
         public void WriteNetworkID(UInt16 networkID)
         {
             // Two-byte values go low byte first, the same order used for the frame address.
-            SendSystemPacket(0, 0x70, new byte[] { Low_UInt16(networkID), High_UInt16(networkID) }, true);
+            SendSystemPacket(0, Protocol.Write_NetworkID, new byte[] { Low_UInt16(networkID), High_UInt16(networkID) }, true);
         }
         /// <summary>
         /// Send command to read AP slave id
         /// </summary>
         public void ReadSlaveID()
         {
-            SendSystemPacket(0, 0x73, null, true);
+            SendSystemPacket(0, Protocol.Read_SlaveID, null, true);
         }
         /// <summary>
         /// Send command to write Ap slave id
@@ -676,14 +676,14 @@ namespace RalvoNex
         /// <param name="slaveID">ap slave id</param>
         public void WriteSlaveID(UInt16 slaveID)
         {
-            SendSystemPacket(0, 0x72, new byte[] { Low_UInt16(slaveID), High_UInt16(slaveID) }, true);
+            SendSystemPacket(0, Protocol.Write_SlaveID, new byte[] { Low_UInt16(slaveID), High_UInt16(slaveID) }, true);
         }
         /// <summary>
         /// Send command to read wireless channel
         /// </summary>
         public void ReadChannel()
         {
-            SendSystemPacket(0, 0x75, null, true);
+            SendSystemPacket(0, Protocol.Read_Channel, null, true);
         }
         /// <summary>
         /// Send command to write wireless channel
@@ -691,14 +691,14 @@ namespace RalvoNex
         /// <param name="channel">channel number</param>
         public void WriteChannel(byte channel)
         {
-            SendSystemPacket(0, 0x74, new byte[] { channel }, true);
+            SendSystemPacket(0, Protocol.Write_Channel, new byte[] { channel }, true);
         }
         /// <summary>
         /// Send command to read tx power
         /// </summary>
         public void ReadTX_Power()
         {
-            SendSystemPacket(0, 0x77, null, true);
+            SendSystemPacket(0, Protocol.Read_TX_Power, null, true);
         }
         /// <summary>
         /// Send command to write tx power
@@ -706,14 +706,14 @@ namespace RalvoNex
         /// <param name="power">tx power</param>
         public void WriteTX_Power(byte power)
         {
-            SendSystemPacket(0, 0x76, new byte[] { power }, true);
+            SendSystemPacket(0, Protocol.Write_TX_Power, new byte[] { power }, true);
         }
         /// <summary>
         /// Send command to read encryption key
         /// </summary>
         public void ReadEncryptKey()
         {
-            SendSystemPacket(0, 0x79, null, true);
+            SendSystemPacket(0, Protocol.Read_EncryptKey, null, true);
         }
         /// <summary>
         /// Send command to write encryption key
@@ -726,14 +726,14 @@ namespace RalvoNex
             if (key.Length < 16) key = key.PadRight(16);
             char[] sChar = key.ToCharArray();
             byte[] arrByte = System.Text.Encoding.Default.GetBytes(sChar);
-            SendSystemPacket(0, 0x78, arrByte, true);
+            SendSystemPacket(0, Protocol.Write_EncryptKey, arrByte, true);
         }
         /// <summary>
         /// Send command to read slot time
         /// </summary>
         public void ReadSlotTime()
         {
-            SendSystemPacket(0, 0x7B, null, true);
+            SendSystemPacket(0, Protocol.Read_SlotTime, null, true);
         }
         /// <summary>
         /// Send command to write slot time
@@ -741,14 +741,14 @@ namespace RalvoNex
         /// <param name="time">slot time</param>
         public void WriteSlotTime(byte time)
         {
-            SendSystemPacket(0, 0x7A, new byte[] { time }, true);
+            SendSystemPacket(0, Protocol.Write_SlotTime, new byte[] { time }, true);
         }
         /// <summary>
         /// Send command to read version info
         /// </summary>
         public void ReadFW_Version()
         {
-            SendSystemPacket(0, 0x7C, null, true);
+            SendSystemPacket(0, Protocol.Read_Version, null, true);
         }
         #endregion
 
@@ -1002,7 +1002,7 @@ namespace RalvoNex
                         if (queReceived.Peek() == null) queReceived.Dequeue();
                         // The receive loop hunts for the header byte 0xAA and throws away any byte
                         // in front of it, one byte per pass.
-                        if ((byte)queReceived.Peek() == 0xAA)
+                        if ((byte)queReceived.Peek() == Protocol.Header)
                         {
                             int i = 0;
                             //5 == 最短Frame Size
@@ -1062,20 +1062,20 @@ namespace RalvoNex
 
                                         #region 建立封包&處理委派
                                         structSystemPacket packet = new structSystemPacket();
-                                        packet.Header = datas[0];
-                                        packet.PacketLength = datas[1];
+                                        packet.Header = datas[FRAME_HEADER];
+                                        packet.PacketLength = datas[FRAME_LEN];
                                         // The address is little-endian on the wire: low byte at
                                         // index 2, high byte at index 3. This matches what
                                         // SendSystemPacket writes.
-                                        packet.Address = ConvertUshort(datas[3], datas[2]);
-                                        packet.CommandType = datas[4];
+                                        packet.Address = ConvertUshort(datas[FRAME_ID_HI], datas[FRAME_ID_LO]);
+                                        packet.CommandType = datas[FRAME_CMD];
                                         packet.CRC = datas[datas.Length - 1];
                                         // Data is everything between the 5-byte head and the
                                         // checksum byte, so its length is PacketLength - 6. A
                                         // length byte below 6 makes this throw, and the outer
                                         // catch swallows it.
                                         packet.Data = new byte[packet.PacketLength - 6];
-                                        System.Array.Copy(datas, 5, packet.Data, 0, packet.Data.Length);
+                                        System.Array.Copy(datas, FRAME_PAYLOAD_INDEX, packet.Data, 0, packet.Data.Length);
                                         if (OnRFPacketLog != null)
                                             System.Threading.ThreadPool.UnsafeQueueUserWorkItem(new WaitCallback(ThreadReceiveProcess), packet);
                                         #endregion
@@ -1240,12 +1240,12 @@ namespace RalvoNex
                  * CheckSum: The checksum for frame.
                  */
 
-                buf[FRAME_HEADER] = 0xAA;
+                buf[FRAME_HEADER] = Protocol.Header;
 
                 buf[FRAME_LEN] = (byte)CmdLen;
 
-                buf[2] = Low_UInt16(Address);
-                buf[3] = High_UInt16(Address);
+                buf[FRAME_ID_LO] = Low_UInt16(Address);
+                buf[FRAME_ID_HI] = High_UInt16(Address);
 
                 buf[FRAME_CMD] = cmd;
                 if (payload != null)

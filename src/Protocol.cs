@@ -153,7 +153,7 @@ namespace RalvoNex
     /// <summary>
     /// Tells which link a packet travels on: PC and host over USB, host and tag over radio.
     /// </summary>
-    internal enum enumDirectoin
+    internal enum enumDirection
     { 
         PC_Host,
         Host_PC,

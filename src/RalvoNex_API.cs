@@ -518,13 +518,13 @@ namespace RalvoNex
         {
             try
             {
-                structCopyAddressPacket answredCP = new structCopyAddressPacket();
-                answredCP.State = 0xFF;             //Auto Config
-                answredCP.SlaveID = SlaveID;
-                answredCP.PanelType = (byte)size;
-                answredCP.CopyID = CopyID;
+                structCopyAddressPacket copyAddress = new structCopyAddressPacket();
+                copyAddress.State = 0xFF;             //Auto Config
+                copyAddress.SlaveID = SlaveID;
+                copyAddress.PanelType = (byte)size;
+                copyAddress.CopyID = CopyID;
 
-                byte[] Payload = StructSerialize(answredCP);
+                byte[] Payload = StructSerialize(copyAddress);
                 SendSystemPacket(SlaveID, (byte)SerialFrame.SendCopyAddressPacket, Payload, true);
             }
             catch (Exception ex) 
@@ -1155,7 +1155,7 @@ namespace RalvoNex
         /// </summary>
         private void PrintReceivePackets(byte[] packet, string msg)
         {
-            enumDirectoin DirectionMode = enumDirectoin.Host_PC;
+            enumDirection DirectionMode = enumDirection.Host_PC;
             string sMessage = "";
             try
             {
@@ -1173,29 +1173,29 @@ namespace RalvoNex
                     case (byte)SerialFrame.SendHostShowCmd: sMessage = "Host:Show"; break;
                     case (byte)SerialFrame.SendEnableDebug: sMessage = "Enable_Debug"; break;
                     //*** From Controller
-                    case (byte)SerialFrame.Host_WriteConfigCmd: sMessage = "Host:Config"; DirectionMode = enumDirectoin.Host_Slave; break;
-                    case (byte)SerialFrame.Host_AddressPacket: sMessage = "Host:Address"; DirectionMode = enumDirectoin.Host_Slave; break;
-                    case (byte)SerialFrame.Host_DataPacket: sMessage = "Host:Data"; DirectionMode = enumDirectoin.Host_Slave; break;
-                    case (byte)SerialFrame.Host_SignaturePacket: sMessage = "Host:Signature"; DirectionMode = enumDirectoin.Host_Slave; break;
-                    case (byte)SerialFrame.Host_PollPacket: sMessage = "Host:Poll"; DirectionMode = enumDirectoin.Host_Slave; break;
-                    case (byte)SerialFrame.Host_IdlePacket: sMessage = "Host:Idle"; DirectionMode = enumDirectoin.Host_Slave; break;
+                    case (byte)SerialFrame.Host_WriteConfigCmd: sMessage = "Host:Config"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_AddressPacket: sMessage = "Host:Address"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_DataPacket: sMessage = "Host:Data"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_SignaturePacket: sMessage = "Host:Signature"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_PollPacket: sMessage = "Host:Poll"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_IdlePacket: sMessage = "Host:Idle"; DirectionMode = enumDirection.Host_Slave; break;
                     //*** To controller
-                    case (byte)SerialFrame.Re_AckSignaturePacket: sMessage = "Re:Data"; DirectionMode = enumDirectoin.Slave_Host; break;
-                    case (byte)SerialFrame.Re_PollPacket: sMessage = "Re:Poll"; DirectionMode = enumDirectoin.Slave_Host; break;
-                    case (byte)SerialFrame.Host_JoinCmd: sMessage = "Re:Join"; DirectionMode = enumDirectoin.Slave_Host; break;
+                    case (byte)SerialFrame.Re_AckSignaturePacket: sMessage = "Re:Data"; DirectionMode = enumDirection.Slave_Host; break;
+                    case (byte)SerialFrame.Re_PollPacket: sMessage = "Re:Poll"; DirectionMode = enumDirection.Slave_Host; break;
+                    case (byte)SerialFrame.Host_JoinCmd: sMessage = "Re:Join"; DirectionMode = enumDirection.Slave_Host; break;
                 }
                 
-                if (DirectionMode == enumDirectoin.Host_PC)
+                if (DirectionMode == enumDirection.Host_PC)
                 {
                     if (OnPC_Host != null)
                         OnPC_Host("[" + sMessage + "] <-- " + msg);
                 }
-                else if (DirectionMode == enumDirectoin.Host_Slave)
+                else if (DirectionMode == enumDirection.Host_Slave)
                 {
                     if (OnHost_Slave != null)
                         OnHost_Slave("[" + sMessage + "] --> " + msg);
                 }
-                else if (DirectionMode == enumDirectoin.Slave_Host)
+                else if (DirectionMode == enumDirection.Slave_Host)
                 {
                     if (OnHost_Slave != null)
                         OnHost_Slave("[" + sMessage + "] <-- " + msg);

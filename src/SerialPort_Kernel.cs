@@ -298,13 +298,13 @@ namespace RalvoNex
         /// example, a source of length 5 with offset 3 and count 4 copies 2 bytes and sends 4, the
         /// last two being 0.
         /// </summary>
-        public int Write(byte[] buttfer, int offset, int count)
+        public int Write(byte[] buffer, int offset, int count)
         {
             Byte[] WriteBytes = new Byte[count];
             try
             {
                 int index = 0;
-                for (int i = offset; i < buttfer.Length; i++)
+                for (int i = offset; i < buffer.Length; i++)
                 {
                     if (index >= count)
                     {
@@ -312,7 +312,7 @@ namespace RalvoNex
                     }
                     else
                     {
-                        WriteBytes[index] = buttfer[i];
+                        WriteBytes[index] = buffer[i];
                         index++;
                     }
                 }
@@ -425,9 +425,9 @@ namespace RalvoNex
         /// </summary>
         public static List<SerialPortInfo> GetPortNames(string VID, string PID)
         {
-            string s;
-            string pattern;
-            string idd;
+            string caption;
+            string comName;
+            string deviceID;
             string vid;
             string pid;
             var portinfos = new List<SerialPortInfo>();
@@ -442,29 +442,29 @@ namespace RalvoNex
                 {
                     try
                     {
-                        s = queryObj["Caption"].ToString();
+                        caption = queryObj["Caption"].ToString();
                         // Serial devices show their port as "(COMn)" in the caption, for example
                         // "USB Serial Device (COM7)".
-                        if (s.Contains("(COM"))
+                        if (caption.Contains("(COM"))
                         {
-                            idd = queryObj["PNPDeviceID"].ToString();
+                            deviceID = queryObj["PNPDeviceID"].ToString();
                             // The fixed offsets assume an ID shaped like
                             // "USB\VID_xxxx&PID_yyyy\...": the VID digits start at 8 and the PID
                             // digits at 17. Shorter IDs are skipped before Substring can throw.
-                            if (idd.Length < 24)
+                            if (deviceID.Length < 24)
                                 continue;
 
-                            vid = idd.Substring(8, 4);
-                            pid = idd.Substring(17, 4);
+                            vid = deviceID.Substring(8, 4);
+                            pid = deviceID.Substring(17, 4);
 
                             if (vid == VID && pid == PID)
                             {
                                 // Extracts the text between "(" and the last ")", for example
                                 // "COM7". The description keeps everything before "(COM",
                                 // including its trailing space.
-                                pattern = s.Substring(s.IndexOf("(COM") + 1, s.LastIndexOf(')') - s.IndexOf("(COM") - 1);
-                                var deviceDescription = s.Substring(0, s.IndexOf("(COM"));
-                                portinfos.Add(new SerialPortInfo(deviceDescription, pattern));
+                                comName = caption.Substring(caption.IndexOf("(COM") + 1, caption.LastIndexOf(')') - caption.IndexOf("(COM") - 1);
+                                var deviceDescription = caption.Substring(0, caption.IndexOf("(COM"));
+                                portinfos.Add(new SerialPortInfo(deviceDescription, comName));
                             }
                         }
 
@@ -561,7 +561,7 @@ namespace RalvoNex
         }
 
 
-        #region ThredMethoda
+        #region Thread Methods
         private System.Threading.Thread threadRead;
         private void threadInit()
         {

@@ -611,7 +611,7 @@ namespace RalvoNex
             0,
             0,
             0});
-            this.nudRepeatTimes.ValueChanged += new System.EventHandler(this.nudRepeatCount_ValueChanged);
+            this.nudRepeatTimes.ValueChanged += new System.EventHandler(this.nudRepeatTimes_ValueChanged);
             // 
             // cbRepeat
             // 

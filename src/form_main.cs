@@ -564,8 +564,8 @@ namespace RalvoNex
 			// This assumes sendFile ends in a four-character extension such as ".bmp". Polls set
 			// sendFile to "", and Substring then throws. The exception is caught in
 			// OnRFPacketLogSub before ALPS or host show is started.
-			string tmpExcel = this.sendFile.Substring(0,sendFile.Length-4)+".tmp" ;
-			if (File.Exists(tmpExcel)) { File.Delete(tmpExcel); }
+			string tmpFile = this.sendFile.Substring(0,sendFile.Length-4)+".tmp" ;
+			if (File.Exists(tmpFile)) { File.Delete(tmpFile); }
 
 			if (rbRF.Checked)
 			{
@@ -1384,7 +1384,7 @@ namespace RalvoNex
                     if (total <= 0) { return; }
 
                     //Show Report
-                    string succID = "", msg = "";
+                    string selectedIDs = "", msg = "";
                     float successfulRate = 0;
                     
                     msg = msg + "From: " + repeatStart.ToString("yyyy/MM/dd HH:mm:ss") + "\n";
@@ -1396,10 +1396,10 @@ namespace RalvoNex
                         {
                             if (Convert.ToString(dgvSlaveTable.Rows[i].Cells["colSelect"].Value).ToLower() == "true")
                             {
-                                succID = succID + dgvSlaveTable.Rows[i].Cells["colSlaveID"].Value.ToString().Trim() + ",";
+                                selectedIDs = selectedIDs + dgvSlaveTable.Rows[i].Cells["colSlaveID"].Value.ToString().Trim() + ",";
                             }
                         }
-                        msg = msg + "Slaves: " + succID.Substring(0, succID.Length - 1) + "\n";
+                        msg = msg + "Slaves: " + selectedIDs.Substring(0, selectedIDs.Length - 1) + "\n";
                     }
                     else
                     {
@@ -1520,8 +1520,8 @@ namespace RalvoNex
                         // This takes the digits between the sign and "db" as the magnitude.
                         // "-72db" becomes 72 and "-100db" 100, which is then compared against
                         // the colour thresholds.
-                        int signalPercent = Convert.ToInt32(signalDbm.Substring(1, signalDbm.Length - 3));
-                        FillColumnColor(cell, signalPercent, e);
+                        int signalMagnitude = Convert.ToInt32(signalDbm.Substring(1, signalDbm.Length - 3));
+                        FillColumnColor(cell, signalMagnitude, e);
                     }
                 }
             }
@@ -1529,9 +1529,9 @@ namespace RalvoNex
         }
 
         /// <summary>
-        /// Fill column color Dependon on Percentage
+        /// Fill column color depending on the signal magnitude
         /// </summary>
-        private void FillColumnColor(DataGridViewCell oCell, int percent, DataGridViewCellPaintingEventArgs e)
+        private void FillColumnColor(DataGridViewCell oCell, int magnitude, DataGridViewCellPaintingEventArgs e)
         {
             try
             {
@@ -1540,22 +1540,22 @@ namespace RalvoNex
 
                 // Lower magnitudes mean a stronger signal. Up to 50 paints green, 51 to 70 yellow,
                 // 71 to 85 orange, and above 85 red. Exactly one branch matches for any integer.
-                if (percent <= 50)
+                if (magnitude <= 50)
                 {
                     oCell.Style.SelectionBackColor = System.Drawing.Color.MediumSeaGreen;
                     oCell.Style.BackColor = System.Drawing.Color.MediumSeaGreen;
                 }
-                if ((percent > 50) && (percent <= 70))
+                if ((magnitude > 50) && (magnitude <= 70))
                 {
                     oCell.Style.SelectionBackColor = System.Drawing.Color.Yellow;
                     oCell.Style.BackColor = System.Drawing.Color.Yellow;
                 }
-                if ((percent > 70) && (percent <= 85))
+                if ((magnitude > 70) && (magnitude <= 85))
                 {
                     oCell.Style.SelectionBackColor = System.Drawing.Color.Orange;
                     oCell.Style.BackColor = System.Drawing.Color.Orange;
                 }
-                if (percent > 85)
+                if (magnitude > 85)
                 {
                     oCell.Style.SelectionBackColor = System.Drawing.Color.Red;
                     oCell.Style.BackColor = System.Drawing.Color.Red;
@@ -1626,29 +1626,29 @@ namespace RalvoNex
                 XmlNode nd = xmlDoc.CreateNode(XmlNodeType.Element, "RalvoNex_Manager", "");
                 
                 XmlNode com1 = xmlDoc.CreateNode(XmlNodeType.Element, "COM", "");
-                XmlAttribute t1_ID = xmlDoc.CreateAttribute("EPD_VID");
-                XmlAttribute t1_SerialNum = xmlDoc.CreateAttribute("EPD_PID");
-                XmlAttribute t1_Model = xmlDoc.CreateAttribute("Device");
+                XmlAttribute t1_VID = xmlDoc.CreateAttribute("EPD_VID");
+                XmlAttribute t1_PID = xmlDoc.CreateAttribute("EPD_PID");
+                XmlAttribute t1_Device = xmlDoc.CreateAttribute("Device");
                 // Each COM entry gives a USB VID/PID pair plus a description. FindDongles scans
                 // for every listed pair.
-                t1_ID.Value = "0451"; t1_SerialNum.Value = "F430"; t1_Model.Value = "MSP430 Application UART";
-                com1.Attributes.Append(t1_ID); com1.Attributes.Append(t1_SerialNum); com1.Attributes.Append(t1_Model);
+                t1_VID.Value = "0451"; t1_PID.Value = "F430"; t1_Device.Value = "MSP430 Application UART";
+                com1.Attributes.Append(t1_VID); com1.Attributes.Append(t1_PID); com1.Attributes.Append(t1_Device);
                 nd.AppendChild(com1);
                 
                 XmlNode com2 = xmlDoc.CreateNode(XmlNodeType.Element, "COM", "");
-                XmlAttribute t2_ID = xmlDoc.CreateAttribute("EPD_VID");
-                XmlAttribute t2_SerialNum = xmlDoc.CreateAttribute("EPD_PID");
-                XmlAttribute t2_Model = xmlDoc.CreateAttribute("Device");
-                t2_ID.Value = "0451"; t2_SerialNum.Value = "F432"; t2_Model.Value = "MSP430 Application UART";
-                com2.Attributes.Append(t2_ID); com2.Attributes.Append(t2_SerialNum); com2.Attributes.Append(t2_Model);
+                XmlAttribute t2_VID = xmlDoc.CreateAttribute("EPD_VID");
+                XmlAttribute t2_PID = xmlDoc.CreateAttribute("EPD_PID");
+                XmlAttribute t2_Device = xmlDoc.CreateAttribute("Device");
+                t2_VID.Value = "0451"; t2_PID.Value = "F432"; t2_Device.Value = "MSP430 Application UART";
+                com2.Attributes.Append(t2_VID); com2.Attributes.Append(t2_PID); com2.Attributes.Append(t2_Device);
                 nd.AppendChild(com2);
 
                 XmlNode com3 = xmlDoc.CreateNode(XmlNodeType.Element, "COM", "");
-                XmlAttribute t3_ID = xmlDoc.CreateAttribute("EPD_VID");
-                XmlAttribute t3_SerialNum = xmlDoc.CreateAttribute("EPD_PID");
-                XmlAttribute t3_Model = xmlDoc.CreateAttribute("Device");
-                t3_ID.Value = "067B"; t3_SerialNum.Value = "2303"; t3_Model.Value = "Prolific USB-to-Serial Comm Port(PL2303)";
-                com3.Attributes.Append(t3_ID); com3.Attributes.Append(t3_SerialNum); com3.Attributes.Append(t3_Model);
+                XmlAttribute t3_VID = xmlDoc.CreateAttribute("EPD_VID");
+                XmlAttribute t3_PID = xmlDoc.CreateAttribute("EPD_PID");
+                XmlAttribute t3_Device = xmlDoc.CreateAttribute("Device");
+                t3_VID.Value = "067B"; t3_PID.Value = "2303"; t3_Device.Value = "Prolific USB-to-Serial Comm Port(PL2303)";
+                com3.Attributes.Append(t3_VID); com3.Attributes.Append(t3_PID); com3.Attributes.Append(t3_Device);
                 nd.AppendChild(com3);
 
 				xmlDoc.AppendChild(nd);
@@ -1692,7 +1692,7 @@ namespace RalvoNex
 
         #endregion
         #region ToolStrip
-        private void nudRepeatCount_ValueChanged(object sender, EventArgs e)
+        private void nudRepeatTimes_ValueChanged(object sender, EventArgs e)
         {
             RalvoNex.Properties.Settings.Default.RepeatTimes = this.nudRepeatTimes.Value;
             RalvoNex.Properties.Settings.Default.Save();

@@ -436,7 +436,6 @@ namespace RalvoNex
                 }
                 newImage.UnlockBits(newData);
 
-                FileInfo fi = new FileInfo(saveFilePath);
                 newImage.Save(saveFilePath, ImageFormat.Bmp);
             }
             // Without the saved file the caller must not go on to read an older one.
@@ -497,7 +496,7 @@ namespace RalvoNex
                     }
                     tmpCnt += Padding;
                 }
-                FrameBytes = new byte[(Height * Offset)];
+                FrameBytes = new byte[Height * Offset];
                 for (int i = 0; i < BitmapFramebytes.Count; i++)
                 {
                     FrameBytes[i] = BitmapFramebytes[i];                    
@@ -820,8 +819,7 @@ namespace RalvoNex
         {
             try
             {
-                string buffer = string.Format("{0:X}", sourceUshort);
-                return buffer;
+                return string.Format("{0:X}", sourceUshort);
             }
             catch
             {
@@ -885,7 +883,7 @@ namespace RalvoNex
         {
             try
             {
-                return (byte)((Dt) & 0xFF);
+                return (byte)(Dt & 0xFF);
             }
             catch
             {
@@ -918,10 +916,8 @@ namespace RalvoNex
                     datas[i] = (byte)serialPort.ReadByte();
                 }
 
-                int iLen = datas.Length;
-
                 //資料長度大於0開始將資料新增至封包
-                if (iLen > 0)
+                if (datas.Length > 0)
                 {
                     try
                     {
@@ -956,10 +952,8 @@ namespace RalvoNex
 
             try
             {
-                int iLen = datas.Length;
-
                 //資料長度大於0開始將資料新增至封包
-                if (iLen > 0)
+                if (datas.Length > 0)
                 {
                     try
                     {

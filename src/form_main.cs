@@ -222,10 +222,9 @@ namespace RalvoNex
 
 		protected override void WndProc(ref Message m)
 		{
-			Int32 msg = m.Msg;
 			// DBT_DEVICEARRIVAL rescans ports. DBT_DEVICEREMOVECOMPLETE disconnects only if the
 			// current port no longer appears.
-			if (msg == Win32.WM_DEVICECHANGE)
+			if (m.Msg == Win32.WM_DEVICECHANGE)
 			{
 				OnDeviceChange(ref m);
 			}
@@ -312,8 +311,7 @@ namespace RalvoNex
 			try
 			{
 				if (!File.Exists(configXML)) { CreateConfigXML(configXML); }
-				List<structCOM_Info> lstCOM;
-				lstCOM = ReadConfigXML(this.configXML, "COM");
+				List<structCOM_Info> lstCOM = ReadConfigXML(this.configXML, "COM");
                 foreach (structCOM_Info oCOM in lstCOM)
 				{
 					List<structCOM_Info> o = RalvoNex_API.DetectUSB_COMport(oCOM);
@@ -1410,7 +1408,7 @@ namespace RalvoNex
                     msg = msg + "Fail:" + fail + "\n";
                     msg = msg + "Total:" + total + "\n";
                     try
-                    { successfulRate = (float)suc / (float)total * 100; }
+                    { successfulRate = (float)suc / total * 100; }
                     catch {}
                     msg = msg + "Successful Rate: " + successfulRate.ToString("0.0") + "%\n";
 
@@ -1430,7 +1428,7 @@ namespace RalvoNex
             {
                 // A curState of Initial means no action has been chosen since repeat mode was
                 // turned on. The tick then does nothing, and the timer stays stopped.
-                if ((int)curState == 0) { return; }
+                if (curState == enumClearState.Initial) { return; }
                 if (total > 0)
                 { fail = total - suc; }
                 // The run ends once the accumulated total reaches the configured repeat count.
@@ -1573,7 +1571,7 @@ namespace RalvoNex
                     object o = dgvSlaveTable[e.ColumnIndex, e.RowIndex].Value;
                     // The column is read-only, so clicks toggle the value by hand. A null value
                     // counts as unchecked, and every toggle rewrites Slaves.xml.
-                    Boolean b = (o != null) && ((o.ToString().ToLower() == "true"));
+                    Boolean b = (o != null) && (o.ToString().ToLower() == "true");
                     dgvSlaveTable[e.ColumnIndex, e.RowIndex].Value = !b;
                     DataTableToXML(dt);
                 }

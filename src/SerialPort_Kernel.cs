@@ -149,8 +149,6 @@ namespace RalvoNex
 
         private int hComm = INVALID_HANDLE_VALUE;	//error handle
         private bool isRead;
-        private SerialDataReceivedEventHandler dataReceived;
-        private SerialPortErrorEventHandler errorReceived;
         #endregion
         #region PublicFunctions
         /// <summary>
@@ -177,8 +175,8 @@ namespace RalvoNex
                 //IF THE PORT CANNOT BE OPENED, BAIL OUT.
                 if (hComm == INVALID_HANDLE_VALUE)
                 {
-                    if (errorReceived != null)
-                        errorReceived("Comm Port Can Not Be Opened");
+                    if (ErrorReceived != null)
+                        ErrorReceived("Comm Port Can Not Be Opened");
                     return;
                 }
                 //the CommTimeOuts structure VALUES ARE POPULATED.
@@ -212,8 +210,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return;
         }
@@ -246,8 +244,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return;
         }
@@ -281,15 +279,15 @@ namespace RalvoNex
                     Array.Copy(readBytes, readBuffer, bytesRead);
                 }
                 else
-                    if (errorReceived != null)
-                        errorReceived("Comm Port Not Open");
+                    if (ErrorReceived != null)
+                        ErrorReceived("Comm Port Not Open");
 
 
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return readBuffer;
         }
@@ -319,8 +317,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return Write(WriteBytes);
         }
@@ -339,13 +337,13 @@ namespace RalvoNex
                     WriteFile(hComm, WriteBytes, WriteBytes.Length, ref bytesWritten, ref ovlCommPort);
                 }
                 else
-                    if (errorReceived != null)
-                        errorReceived("Comm Port Not Open");
+                    if (ErrorReceived != null)
+                        ErrorReceived("Comm Port Not Open");
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return bytesWritten;
         }
@@ -358,8 +356,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return;
         }
@@ -373,8 +371,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return;
         }
@@ -407,8 +405,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
             return IsOpen;
         }
@@ -490,63 +488,10 @@ namespace RalvoNex
         #endregion
         #region Events
         public delegate void SerialDataReceivedEventHandler(object receiveData);
-        /// <summary>
-        /// Add and remove use a compare-and-swap retry loop, so concurrent subscribers never lose
-        /// each other's handlers without taking a lock.
-        /// </summary>
-        public event SerialDataReceivedEventHandler DataReceived
-        {
-            add
-            {
-                SerialDataReceivedEventHandler a = dataReceived;
-                SerialDataReceivedEventHandler b;
-                do
-                {
-                    b = a;
-                    SerialDataReceivedEventHandler c = (SerialDataReceivedEventHandler)System.Delegate.Combine(b, value);
-                    a = System.Threading.Interlocked.CompareExchange(ref dataReceived, c, b);
-                } while (a != b);
-            }
-            remove
-            {
-                SerialDataReceivedEventHandler a = dataReceived;
-                SerialDataReceivedEventHandler b;
-                do
-                {
-                    b = a;
-                    SerialDataReceivedEventHandler c = (SerialDataReceivedEventHandler)System.Delegate.Remove(b, value);
-                    a = System.Threading.Interlocked.CompareExchange(ref dataReceived, c, b);
-                } while (a != b);
-            }
-        }
+        public event SerialDataReceivedEventHandler DataReceived;
 
         public delegate void SerialPortErrorEventHandler(object errorMessage);
-        public event SerialPortErrorEventHandler ErrorReceived
-        {
-            add
-            {
-                SerialPortErrorEventHandler a = errorReceived;
-                SerialPortErrorEventHandler b;
-                do
-                {
-                    b = a;
-                    SerialPortErrorEventHandler c = (SerialPortErrorEventHandler)System.Delegate.Combine(b, value);
-                    a = System.Threading.Interlocked.CompareExchange(ref errorReceived, c, b);
-                } while (a != b);
-            }
-            remove
-            {
-                SerialPortErrorEventHandler a = errorReceived;
-                SerialPortErrorEventHandler b;
-                do
-                {
-                    b = a;
-                    SerialPortErrorEventHandler c = (SerialPortErrorEventHandler)System.Delegate.Remove(b, value);
-                    a = System.Threading.Interlocked.CompareExchange(ref errorReceived, c, b);
-                } while (a != b);
-            }
-
-        }
+        public event SerialPortErrorEventHandler ErrorReceived;
         #endregion
 
         public struct SerialPortInfo
@@ -577,8 +522,8 @@ namespace RalvoNex
             }
             catch (Exception e)
             {
-                if (errorReceived != null)
-                    errorReceived(e.Message);
+                if (ErrorReceived != null)
+                    ErrorReceived(e.Message);
             }
         }
         private void threadReadSub()
@@ -591,15 +536,15 @@ namespace RalvoNex
                 try
                 {
                     Buffer = Read();
-                    if (Buffer != null && Buffer.Length > 0 && dataReceived != null)
+                    if (Buffer != null && Buffer.Length > 0 && DataReceived != null)
                     {
-                        dataReceived(Buffer);
+                        DataReceived(Buffer);
                     }
                 }
                 catch (Exception e)
                 {
-                    if (errorReceived != null)
-                        errorReceived(e.Message);
+                    if (ErrorReceived != null)
+                        ErrorReceived(e.Message);
                 }
             }
         } 

@@ -510,7 +510,7 @@ namespace RalvoNex
         /// <summary>
         /// Declare dual panel coping action. Slave will copy the data from CopyID node.
         /// </summary>
-        /// <param name="SlaveID">Target panann.</param>
+        /// <param name="SlaveID">Target panel.</param>
         /// <param name="CopyID">Source ID for copy.</param>
         /// <param name="size">Display size.</param>
         public void SendCopyAddressPacket(UInt16 SlaveID, UInt16 CopyID, enumPanelSize size)
@@ -936,7 +936,7 @@ namespace RalvoNex
                     }
                 }
 
-                // Wakes RecvThread; while it is still busy, the wake is kept for its next wait.
+                // Wakes ThreadReceive; while it is still busy, the wake is kept for its next wait.
                 wakeReceive.Set();
             }
             catch
@@ -972,7 +972,7 @@ namespace RalvoNex
                     }
                 }
 
-                // Wakes RecvThread; while it is still busy, the wake is kept for its next wait.
+                // Wakes ThreadReceive; while it is still busy, the wake is kept for its next wait.
                 wakeReceive.Set();
             }
             catch

@@ -1153,9 +1153,7 @@ namespace RalvoNex
             string sMessage = "";
             try
             {
-                byte cmdtype = packet[FRAME_CMD];
-
-                switch (cmdtype)
+                switch (packet[FRAME_CMD])
                 {
                     case (byte)SerialFrame.SendAddressPacket: sMessage = "Address"; break;
                     case (byte)SerialFrame.SendClearAddressPacket: sMessage = "Clear_Addr"; break;
@@ -1346,8 +1344,7 @@ namespace RalvoNex
             String retMsg = "";
             try
             {
-                byte cmdtype = packet[FRAME_CMD];
-                switch (cmdtype)
+                switch (packet[FRAME_CMD])
                 {
                     case (byte)SerialFrame.SendAddressPacket: retMsg = "Address"; break;
                     case (byte)SerialFrame.SendClearAddressPacket: retMsg = "Clear_Addr"; break;

@@ -507,8 +507,7 @@ namespace RalvoNex
 			try
 			{
 				structSystemPacket packInfo = (structSystemPacket)sender;
-				Byte type = packInfo.CommandType;
-				switch (type)
+				switch (packInfo.CommandType)
 				{
 					//Change to another Slave
 					case (byte)enumSystemPacketType.T_Start_ALPS:
@@ -868,7 +867,6 @@ namespace RalvoNex
         }
         private void OnAddressCopyPacket()
         {
-            UInt16 toID = 0;
             try
             {
                 // Only the first selected slave gets the real address packet in SendSlaveSub. Here
@@ -880,8 +878,7 @@ namespace RalvoNex
                 {
                     if (i >= COPYTAGMAX)
                     { break; }
-                    toID = lstRepeat[i];
-                    adapAPI.SendCopyAddressPacket(toID, curImageInfo.SlaveID, (enumPanelSize)curImageInfo.PanelType);
+                    adapAPI.SendCopyAddressPacket(lstRepeat[i], curImageInfo.SlaveID, (enumPanelSize)curImageInfo.PanelType);
                     System.Threading.Thread.Sleep(DELAYSEC);
                 }
             }

@@ -1375,28 +1375,28 @@ namespace RalvoNex
         enum SerialFrame
         {
             //To Master (ER_USB)            
-            SendIdlePacket = 0x20,
-            SendPollPacket = 0x30,
-            SendALPSPacket = 0x31, //控制Label是否調整(00:不調整模式;01:調整Lable模式)
-            SendHostShowCmd = 0x41,
-            SendALPSClosePacket = 0x32,
+            SendIdlePacket = Protocol.Idle,
+            SendPollPacket = Protocol.Poll,
+            SendALPSPacket = Protocol.ALPS_ON, //控制Label是否調整(00:不調整模式;01:調整Lable模式)
+            SendHostShowCmd = Protocol.Host_Show,
+            SendALPSClosePacket = Protocol.ALPS_OFF,
             //From Master (Host)
-            SendAddressPacket = 0x10,    //address package is a sync packet to client
-            SendClearAddressPacket = 0x11,
-            SendCopyAddressPacket = 0x12,    //copy slave's image data.
-            SendDataPacket = 0x40,
-            SendEnableDebug = 0x50,
+            SendAddressPacket = Protocol.Address,    //address package is a sync packet to client
+            SendClearAddressPacket = Protocol.Address_Clear,
+            SendCopyAddressPacket = Protocol.Address_Copy,    //copy slave's image data.
+            SendDataPacket = Protocol.Data,
+            SendEnableDebug = Protocol.Enable_Debug,
             //** From Host
-            Host_WriteConfigCmd = 0x51,
-            Host_AddressPacket = 0x52,
-            Host_DataPacket = 0x53,
-            Host_SignaturePacket = 0x54,
-            Host_PollPacket = 0x55,
-            Host_IdlePacket = 0x56,
+            Host_WriteConfigCmd = Protocol.Host_Config,
+            Host_AddressPacket = Protocol.Host_Address,
+            Host_DataPacket = Protocol.Host_Data,
+            Host_SignaturePacket = Protocol.Host_Signature,
+            Host_PollPacket = Protocol.Host_Poll,
+            Host_IdlePacket = Protocol.Host_Idle,
             //** From Rasp
-            Re_AckSignaturePacket = 0x60,
-            Re_PollPacket = 0x66,
-            Host_JoinCmd = 0x67
+            Re_AckSignaturePacket = Protocol.Data_Finished,
+            Re_PollPacket = Protocol.RespondPolling,
+            Host_JoinCmd = Protocol.RespondJoinChannel
         }
         #endregion
     }

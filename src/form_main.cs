@@ -293,7 +293,7 @@ namespace RalvoNex
 			Marshal.StructureToPtr(DevBroadcastDeviceInterface, devBroadcastDeviceInterfaceBuffer, true);
 			// This registers for HID interface arrival and removal, so WndProc receives
 			// WM_DEVICECHANGE. If registration fails, the Win32 error code is written into label1.
-			IntPtr DeviceNotificationHandle = Win32.RegisterDeviceNotification(this.Handle, devBroadcastDeviceInterfaceBuffer, 0);
+			IntPtr DeviceNotificationHandle = Win32.RegisterDeviceNotification(this.Handle, devBroadcastDeviceInterfaceBuffer, Win32.DEVICE_NOTIFY_WINDOW_HANDLE);
 			if (DeviceNotificationHandle == IntPtr.Zero)
 			{
 				label1.Text = Win32.GetLastError().ToString();

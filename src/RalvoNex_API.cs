@@ -381,14 +381,14 @@ namespace RalvoNex
         /// <returns></returns>
         public static Bitmap ConvertImageTo1bit(String ImageFilePath, string saveFilePath, enumPanelSize Size)
         {
-            Bitmap grayImg = null;
+            Bitmap sourceImage = null;
             Bitmap ScaleMapTemp = null;
             Bitmap newImage = null;
             int SizeToX = 0;
             int SizeToY = 0;
             try
             {
-                grayImg = (Bitmap)RalvoNex_API.ReadImage(ImageFilePath);
+                sourceImage = (Bitmap)RalvoNex_API.ReadImage(ImageFilePath);
                 if (Size == enumPanelSize.EPD144)
                 {
                     SizeToX = 128;
@@ -406,11 +406,11 @@ namespace RalvoNex
                 }
                 // Portrait images are turned to landscape before scaling, because every panel size
                 // here is wider than it is tall.
-                if (grayImg.Height > grayImg.Width) grayImg.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                if (sourceImage.Height > sourceImage.Width) sourceImage.RotateFlip(RotateFlipType.Rotate270FlipNone);
 
                 // An enumPanelSize not listed above leaves SizeToX and SizeToY at 0. The Bitmap
                 // constructor then throws, the catch swallows it, and null is returned.
-                ScaleMapTemp = new Bitmap(grayImg, SizeToX, SizeToY);
+                ScaleMapTemp = new Bitmap(sourceImage, SizeToX, SizeToY);
                 // The image is turned 180 degrees before packing. Together with the bottom-up row
                 // order that GenSendBytes reads, this decides how the picture lands on the panel.
                 ScaleMapTemp.RotateFlip(RotateFlipType.Rotate180FlipNone);
@@ -442,7 +442,7 @@ namespace RalvoNex
             catch { newImage = null; }
             finally
             {
-                if (grayImg != null) grayImg.Dispose();
+                if (sourceImage != null) sourceImage.Dispose();
                 if (ScaleMapTemp != null) ScaleMapTemp.Dispose();
             }
 
@@ -457,7 +457,7 @@ namespace RalvoNex
             int Height = 0;
             byte[] tmpBytes;
             byte[] FrameBytes = null;
-            int Offset = 0;  //when one bit a offset for every frame line
+            int RowBytes = 0;  //bytes of one frame line, one bit a pixel
             List<byte> BitmapFramebytes = new List<byte>();            
             try
             {   //read bmp from the File system
@@ -478,25 +478,25 @@ namespace RalvoNex
                 // Bytes kept per row are Width / 8 with no rounding up. Widths that are not a
                 // multiple of 8 lose their last pixels. The panel widths 128, 200 and 264 all
                 // divide by 8.
-                Offset = (Width / 8);  //how many array element a line
+                RowBytes = Width / 8;  //how many array element a line
                 // BMP rows are padded to a 4-byte boundary, and those pad bytes are skipped. For
                 // example, width 200 gives 25 bytes per row and 3 pad bytes, so 28 per stored row.
                 // Width 128 gives 16 bytes and no padding.
-                int Padding = (4 - (Offset % 4)) % 4; //how many padding a line (it always four byte alignment)
+                int Padding = (4 - (RowBytes % 4)) % 4; //how many padding a line (it always four byte alignment)
                 int tmpCnt = 0;
                 // Rows are copied in file order. A BMP stores its rows bottom-up, so the first row
                 // sent is the bottom row of the bitmap. This pairs with the 180 degree rotation
                 // done before saving.
                 for (int i = 0; i < Height; i++)
                 {
-                    for (int j = 0; j < Offset; j++)
+                    for (int j = 0; j < RowBytes; j++)
                     {
                         BitmapFramebytes.Add(tmpBytes[tmpCnt]);
                         tmpCnt++;
                     }
                     tmpCnt += Padding;
                 }
-                FrameBytes = new byte[Height * Offset];
+                FrameBytes = new byte[Height * RowBytes];
                 for (int i = 0; i < BitmapFramebytes.Count; i++)
                 {
                     FrameBytes[i] = BitmapFramebytes[i];                    
@@ -1039,7 +1039,7 @@ namespace RalvoNex
                                         datas[k] = (byte)ReceiveArray[k];
                                     }
                                     //檢查checksum是否正確
-                                    if (GetFrameDataChecksum(datas) == true)
+                                    if (CheckFrameDataChecksum(datas) == true)
                                     {
                                         string msg = "";
                                         for (int k = 0; k < datas.Length; k++)
@@ -1125,7 +1125,7 @@ namespace RalvoNex
         /// </summary>
         /// <param name="AllDatas">一個封包(含最後一個byte的檢查碼)</param>
         /// <returns></returns>
-        private bool GetFrameDataChecksum(byte[] AllDatas)
+        private bool CheckFrameDataChecksum(byte[] AllDatas)
         {
             byte checkdata = 0;
             if (AllDatas == null) return false;

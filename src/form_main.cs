@@ -894,14 +894,12 @@ namespace RalvoNex
         /// </summary>
         private void SendDummyPacket(int count)
         {
-            System.UInt16 idleID = 0;    
             for (int i = 1; i <= count; i++)
             {
                 // Idle packets are addressed to 65280 + i, so a count of 8 sends to 65281 through
                 // 65288. These addresses sit directly above the 65280 address that SendSlaveSub
                 // uses for the USB host path.
-                idleID = Convert.ToUInt16(65280 + i);
-                adapAPI.SendIdlePacket(idleID);   
+                adapAPI.SendIdlePacket(Convert.ToUInt16(65280 + i));
                 System.Threading.Thread.Sleep(DELAYSEC); 
             }
         }

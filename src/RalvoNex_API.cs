@@ -1155,26 +1155,26 @@ namespace RalvoNex
             {
                 switch (packet[FRAME_CMD])
                 {
-                    case (byte)SerialFrame.SendAddressPacket: sMessage = "Address"; break;
-                    case (byte)SerialFrame.SendClearAddressPacket: sMessage = "Clear_Addr"; break;
-                    case (byte)SerialFrame.SendCopyAddressPacket: sMessage = "Copy_Addr"; break;
-                    case (byte)SerialFrame.SendIdlePacket: sMessage = "Idle"; break;
-                    case (byte)SerialFrame.SendPollPacket: sMessage = "Poll"; break;
-                    case (byte)SerialFrame.SendALPSClosePacket: sMessage = "ALPS_OFF"; break;
-                    case (byte)SerialFrame.SendDataPacket: sMessage = "Data"; break;
-                    case (byte)SerialFrame.SendHostShowCmd: sMessage = "Host:Show"; break;
-                    case (byte)SerialFrame.SendEnableDebug: sMessage = "Enable_Debug"; break;
+                    case (byte)SerialFrame.SendAddressPacket: sMessage = ProtocolAlias.Address; break;
+                    case (byte)SerialFrame.SendClearAddressPacket: sMessage = ProtocolAlias.Address_Clear; break;
+                    case (byte)SerialFrame.SendCopyAddressPacket: sMessage = ProtocolAlias.Address_Repeat; break;
+                    case (byte)SerialFrame.SendIdlePacket: sMessage = ProtocolAlias.Idle; break;
+                    case (byte)SerialFrame.SendPollPacket: sMessage = ProtocolAlias.Poll; break;
+                    case (byte)SerialFrame.SendALPSClosePacket: sMessage = ProtocolAlias.ALPS_OFF; break;
+                    case (byte)SerialFrame.SendDataPacket: sMessage = ProtocolAlias.Data; break;
+                    case (byte)SerialFrame.SendHostShowCmd: sMessage = ProtocolAlias.Host_Show; break;
+                    case (byte)SerialFrame.SendEnableDebug: sMessage = ProtocolAlias.Enabled_Debug; break;
                     //*** From Controller
-                    case (byte)SerialFrame.Host_WriteConfigCmd: sMessage = "Host:Config"; DirectionMode = enumDirection.Host_Slave; break;
-                    case (byte)SerialFrame.Host_AddressPacket: sMessage = "Host:Address"; DirectionMode = enumDirection.Host_Slave; break;
-                    case (byte)SerialFrame.Host_DataPacket: sMessage = "Host:Data"; DirectionMode = enumDirection.Host_Slave; break;
-                    case (byte)SerialFrame.Host_SignaturePacket: sMessage = "Host:Signature"; DirectionMode = enumDirection.Host_Slave; break;
-                    case (byte)SerialFrame.Host_PollPacket: sMessage = "Host:Poll"; DirectionMode = enumDirection.Host_Slave; break;
-                    case (byte)SerialFrame.Host_IdlePacket: sMessage = "Host:Idle"; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_WriteConfigCmd: sMessage = ProtocolAlias.Host_Config; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_AddressPacket: sMessage = ProtocolAlias.Host_Address; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_DataPacket: sMessage = ProtocolAlias.Host_Data; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_SignaturePacket: sMessage = ProtocolAlias.Host_Signature; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_PollPacket: sMessage = ProtocolAlias.Host_Poll; DirectionMode = enumDirection.Host_Slave; break;
+                    case (byte)SerialFrame.Host_IdlePacket: sMessage = ProtocolAlias.Host_Idle; DirectionMode = enumDirection.Host_Slave; break;
                     //*** To controller
-                    case (byte)SerialFrame.Re_AckSignaturePacket: sMessage = "Re:Data"; DirectionMode = enumDirection.Slave_Host; break;
-                    case (byte)SerialFrame.Re_PollPacket: sMessage = "Re:Poll"; DirectionMode = enumDirection.Slave_Host; break;
-                    case (byte)SerialFrame.Host_JoinCmd: sMessage = "Re:Join"; DirectionMode = enumDirection.Slave_Host; break;
+                    case (byte)SerialFrame.Re_AckSignaturePacket: sMessage = ProtocolAlias.Data_Finished; DirectionMode = enumDirection.Slave_Host; break;
+                    case (byte)SerialFrame.Re_PollPacket: sMessage = ProtocolAlias.RespondPolling; DirectionMode = enumDirection.Slave_Host; break;
+                    case (byte)SerialFrame.Host_JoinCmd: sMessage = ProtocolAlias.RespondJoinChannel; DirectionMode = enumDirection.Slave_Host; break;
                 }
                 
                 if (DirectionMode == enumDirection.Host_PC)
@@ -1346,15 +1346,15 @@ namespace RalvoNex
             {
                 switch (packet[FRAME_CMD])
                 {
-                    case (byte)SerialFrame.SendAddressPacket: retMsg = "Address"; break;
-                    case (byte)SerialFrame.SendClearAddressPacket: retMsg = "Clear_Addr"; break;
-                    case (byte)SerialFrame.SendCopyAddressPacket: retMsg = "Copy_Addr"; break;
-                    case (byte)SerialFrame.SendIdlePacket: retMsg = "Idle"; break;
-                    case (byte)SerialFrame.SendPollPacket: retMsg = "Poll"; break;
-                    case (byte)SerialFrame.SendALPSPacket: retMsg = "ALPS_ON"; break;
-                    case (byte)SerialFrame.SendDataPacket: retMsg = "Data"; break;
-                    case (byte)SerialFrame.SendHostShowCmd: retMsg = "Host:Show"; break;
-                    case (byte)SerialFrame.SendEnableDebug: retMsg = "Enable_Debug"; break;
+                    case (byte)SerialFrame.SendAddressPacket: retMsg = ProtocolAlias.Address; break;
+                    case (byte)SerialFrame.SendClearAddressPacket: retMsg = ProtocolAlias.Address_Clear; break;
+                    case (byte)SerialFrame.SendCopyAddressPacket: retMsg = ProtocolAlias.Address_Repeat; break;
+                    case (byte)SerialFrame.SendIdlePacket: retMsg = ProtocolAlias.Idle; break;
+                    case (byte)SerialFrame.SendPollPacket: retMsg = ProtocolAlias.Poll; break;
+                    case (byte)SerialFrame.SendALPSPacket: retMsg = ProtocolAlias.ALPS_ON; break;
+                    case (byte)SerialFrame.SendDataPacket: retMsg = ProtocolAlias.Data; break;
+                    case (byte)SerialFrame.SendHostShowCmd: retMsg = ProtocolAlias.Host_Show; break;
+                    case (byte)SerialFrame.SendEnableDebug: retMsg = ProtocolAlias.Enabled_Debug; break;
                 }
 
                 if (OnPC_Host != null)

@@ -166,33 +166,33 @@ namespace RalvoNex
                     switch (ID)
                     {
                         //start & stop ALPS_Receive
-                        case ("ALPS_ON"):
-                        case ("ALPS_OFF"): Color = colStartStopALPS; break;
+                        case ProtocolAlias.ALPS_ON:
+                        case ProtocolAlias.ALPS_OFF: Color = colStartStopALPS; break;
                         //Poll
-                        case ("Poll"):
-                        case ("Re:Poll"):
-                        case ("Host:Poll"): Color = colPoll; break;
+                        case ProtocolAlias.Poll:
+                        case ProtocolAlias.RespondPolling:
+                        case ProtocolAlias.Host_Poll: Color = colPoll; break;
                         //Idle
-                        case ("Idle"):
-                        case ("Host:Idle"): Color = colIdle; break;
+                        case ProtocolAlias.Idle:
+                        case ProtocolAlias.Host_Idle: Color = colIdle; break;
                         //Data
-                        case ("Data"):
-                        case ("Host:Data"):
-                        case ("Re:Data"): Color = colData; break;
+                        case ProtocolAlias.Data:
+                        case ProtocolAlias.Host_Data:
+                        case ProtocolAlias.Data_Finished: Color = colData; break;
                         //Address
-                        case ("Address"):
-                        case ("Copy_Addr"):
-                        case ("Host:Address"): Color = colAddress; break;
+                        case ProtocolAlias.Address:
+                        case ProtocolAlias.Address_Repeat:
+                        case ProtocolAlias.Host_Address: Color = colAddress; break;
                         //Debug
-                        case ("Enable_Debug"):
-                        case ("Host:Config"):
-                        case ("Host:Signature"): Color = colDebug; break;
+                        case ProtocolAlias.Enabled_Debug:
+                        case ProtocolAlias.Host_Config:
+                        case ProtocolAlias.Host_Signature: Color = colDebug; break;
                         //Re:Join
-                        case ("Re:Join"): Color = colJoin; break;
-                        case ("Clear_Addr"): Color = colClear; break;
-                        case ("PC"): Color = colHost; break;
+                        case ProtocolAlias.RespondJoinChannel: Color = colJoin; break;
+                        case ProtocolAlias.Address_Clear: Color = colClear; break;
+                        case ProtocolAlias.PC: Color = colHost; break;
                         //EPD
-                        case ("Host:Show"): Color = colHostShow; break;
+                        case ProtocolAlias.Host_Show: Color = colHostShow; break;
                         default: return;
                     }
                 }

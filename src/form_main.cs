@@ -147,7 +147,7 @@ namespace RalvoNex
         }
         private void ShowMsg(string msg, RichTextBox txtMsg)
         {
-            Color Color = Color.Black;
+            Color color = Color.Black;
             try
             {
                 // Mono still runs the invokes queued for a window that has closed, and the
@@ -167,38 +167,38 @@ namespace RalvoNex
                     {
                         //start & stop ALPS_Receive
                         case ProtocolAlias.ALPS_ON:
-                        case ProtocolAlias.ALPS_OFF: Color = colStartStopALPS; break;
+                        case ProtocolAlias.ALPS_OFF: color = colStartStopALPS; break;
                         //Poll
                         case ProtocolAlias.Poll:
                         case ProtocolAlias.RespondPolling:
-                        case ProtocolAlias.Host_Poll: Color = colPoll; break;
+                        case ProtocolAlias.Host_Poll: color = colPoll; break;
                         //Idle
                         case ProtocolAlias.Idle:
-                        case ProtocolAlias.Host_Idle: Color = colIdle; break;
+                        case ProtocolAlias.Host_Idle: color = colIdle; break;
                         //Data
                         case ProtocolAlias.Data:
                         case ProtocolAlias.Host_Data:
-                        case ProtocolAlias.Data_Finished: Color = colData; break;
+                        case ProtocolAlias.Data_Finished: color = colData; break;
                         //Address
                         case ProtocolAlias.Address:
                         case ProtocolAlias.Address_Repeat:
-                        case ProtocolAlias.Host_Address: Color = colAddress; break;
+                        case ProtocolAlias.Host_Address: color = colAddress; break;
                         //Debug
                         case ProtocolAlias.Enabled_Debug:
                         case ProtocolAlias.Host_Config:
-                        case ProtocolAlias.Host_Signature: Color = colDebug; break;
+                        case ProtocolAlias.Host_Signature: color = colDebug; break;
                         //Re:Join
-                        case ProtocolAlias.RespondJoinChannel: Color = colJoin; break;
-                        case ProtocolAlias.Address_Clear: Color = colClear; break;
-                        case ProtocolAlias.PC: Color = colHost; break;
+                        case ProtocolAlias.RespondJoinChannel: color = colJoin; break;
+                        case ProtocolAlias.Address_Clear: color = colClear; break;
+                        case ProtocolAlias.PC: color = colHost; break;
                         //EPD
-                        case ProtocolAlias.Host_Show: Color = colHostShow; break;
+                        case ProtocolAlias.Host_Show: color = colHostShow; break;
                         default: return;
                     }
                 }
                 txtMsg.SelectionStart = txtMsg.Text.Length;
                 txtMsg.SelectionLength = 0;
-                txtMsg.SelectionColor = Color;
+                txtMsg.SelectionColor = color;
                 if (fontLog == null) fontLog = new Font(txtMsg.Font, FontStyle.Bold);
                 txtMsg.SelectionFont = fontLog;
                 txtMsg.AppendText(DateTime.Now.ToString("MM/dd HH:mm:ss") + " " + msg);

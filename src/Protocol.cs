@@ -59,13 +59,13 @@ namespace RalvoNex
     {
         public const string Address = "Address";
         public const string Address_Clear = "Clear_Addr";
-        public const string Address_Repeat = "Copy_Addr";
+        public const string Address_Copy = "Copy_Addr";
         public const string Idle = "Idle";
         public const string Poll = "Poll";
         public const string ALPS_ON = "ALPS_ON";
         public const string ALPS_OFF = "ALPS_OFF";
         public const string Data = "Data";
-        public const string Enabled_Debug = "Enable_Debug";
+        public const string Enable_Debug = "Enable_Debug";
         public const string PC = "PC";
         public const string Host_Show = "Host:Show";
         public const string Host_Config = "Host:Config";

@@ -1157,13 +1157,13 @@ namespace RalvoNex
                 {
                     case (byte)SerialFrame.SendAddressPacket: sMessage = ProtocolAlias.Address; break;
                     case (byte)SerialFrame.SendClearAddressPacket: sMessage = ProtocolAlias.Address_Clear; break;
-                    case (byte)SerialFrame.SendCopyAddressPacket: sMessage = ProtocolAlias.Address_Repeat; break;
+                    case (byte)SerialFrame.SendCopyAddressPacket: sMessage = ProtocolAlias.Address_Copy; break;
                     case (byte)SerialFrame.SendIdlePacket: sMessage = ProtocolAlias.Idle; break;
                     case (byte)SerialFrame.SendPollPacket: sMessage = ProtocolAlias.Poll; break;
                     case (byte)SerialFrame.SendALPSClosePacket: sMessage = ProtocolAlias.ALPS_OFF; break;
                     case (byte)SerialFrame.SendDataPacket: sMessage = ProtocolAlias.Data; break;
                     case (byte)SerialFrame.SendHostShowCmd: sMessage = ProtocolAlias.Host_Show; break;
-                    case (byte)SerialFrame.SendEnableDebug: sMessage = ProtocolAlias.Enabled_Debug; break;
+                    case (byte)SerialFrame.SendEnableDebug: sMessage = ProtocolAlias.Enable_Debug; break;
                     //*** From Controller
                     case (byte)SerialFrame.Host_WriteConfigCmd: sMessage = ProtocolAlias.Host_Config; DirectionMode = enumDirection.Host_Slave; break;
                     case (byte)SerialFrame.Host_AddressPacket: sMessage = ProtocolAlias.Host_Address; DirectionMode = enumDirection.Host_Slave; break;
@@ -1348,13 +1348,13 @@ namespace RalvoNex
                 {
                     case (byte)SerialFrame.SendAddressPacket: retMsg = ProtocolAlias.Address; break;
                     case (byte)SerialFrame.SendClearAddressPacket: retMsg = ProtocolAlias.Address_Clear; break;
-                    case (byte)SerialFrame.SendCopyAddressPacket: retMsg = ProtocolAlias.Address_Repeat; break;
+                    case (byte)SerialFrame.SendCopyAddressPacket: retMsg = ProtocolAlias.Address_Copy; break;
                     case (byte)SerialFrame.SendIdlePacket: retMsg = ProtocolAlias.Idle; break;
                     case (byte)SerialFrame.SendPollPacket: retMsg = ProtocolAlias.Poll; break;
                     case (byte)SerialFrame.SendALPSPacket: retMsg = ProtocolAlias.ALPS_ON; break;
                     case (byte)SerialFrame.SendDataPacket: retMsg = ProtocolAlias.Data; break;
                     case (byte)SerialFrame.SendHostShowCmd: retMsg = ProtocolAlias.Host_Show; break;
-                    case (byte)SerialFrame.SendEnableDebug: retMsg = ProtocolAlias.Enabled_Debug; break;
+                    case (byte)SerialFrame.SendEnableDebug: retMsg = ProtocolAlias.Enable_Debug; break;
                 }
 
                 if (OnPC_Host != null)

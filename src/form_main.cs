@@ -181,10 +181,10 @@ namespace RalvoNex
                         case ProtocolAlias.Data_Finished: color = colData; break;
                         //Address
                         case ProtocolAlias.Address:
-                        case ProtocolAlias.Address_Repeat:
+                        case ProtocolAlias.Address_Copy:
                         case ProtocolAlias.Host_Address: color = colAddress; break;
                         //Debug
-                        case ProtocolAlias.Enabled_Debug:
+                        case ProtocolAlias.Enable_Debug:
                         case ProtocolAlias.Host_Config:
                         case ProtocolAlias.Host_Signature: color = colDebug; break;
                         //Re:Join
